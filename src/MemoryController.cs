@@ -577,7 +577,7 @@ public class MemoryController : MonoBehaviour {
 		AdMobAndroid.destroyBanner();
 		AdMobAndroid.init("YOUR_ADMOB_PUBLISHER_ID");
 		// Centres a banner 320 density-scaled units wide at the top of the screen.
-		AdMobAndroid.createBanner(AdMobAndroidAd.Banner, Screen.width / 2 - 160 * AdMobAndroid.getScreenDensity(), 0);
+		AdMobAndroid.createBanner(AdMobAndroidAd.BANNER, Screen.width / 2 - 160 * AdMobAndroid.getScreenDensity(), 0);
 	}
 
 	public void Resume(){

@@ -602,7 +602,7 @@ public class TimedController : MonoBehaviour
 		AdMobAndroid.init("YOUR_ADMOB_PUBLISHER_ID");
 		// This centres a 320-wide banner at the top. For example, width 480 at density 1.5 gives
 		// 240 - 240 = 0.
-		AdMobAndroid.createBanner(AdMobAndroidAd.phone_320x50, Screen.width / 2 - 160f * AdMobAndroid.getScreenDensity(), 0f);
+		AdMobAndroid.createBanner(AdMobAndroidAd.BANNER, Screen.width / 2 - 160f * AdMobAndroid.getScreenDensity(), 0f);
 	}
 	
 	public void Resume()

@@ -656,7 +656,7 @@ public class WantedController : MonoBehaviour
         AdMobAndroid.destroyBanner();
         AdMobAndroid.init("ADMOB_PUBLISHER_ID");
         // Centres a 320-wide banner. A 1080-pixel screen at density 2 gives x = 540 - 320 = 220.
-        AdMobAndroid.createBanner(AdMobAndroidAd.phone320x50, Screen.width / 2 - 160 * AdMobAndroid.getScreenDensity(), 0);
+        AdMobAndroid.createBanner(AdMobAndroidAd.BANNER, Screen.width / 2 - 160 * AdMobAndroid.getScreenDensity(), 0);
     }
 
     public void Resume()
