@@ -17,7 +17,7 @@ static class Play {
 		Host.Boot();
 	}
 
-	// The menu, with the tutorials of the modes seen already.
+	// The menu, with every mode's tutorial seen already.
 	public static void Menu() {
 		Fresh();
 		foreach (string sMode in new[] { "Endless", "Timed", "Wanted", "Memory" }) {
@@ -26,22 +26,22 @@ static class Play {
 		Run("wait 2.1");
 	}
 
-	/// <summary>
-	/// Runs the commands and returns what the game printed.
-	/// </summary>
-	public static string Run(params string[] aCommands) {
+	// What the game printed while the action ran.
+	public static string Printed(Action a) {
 		TextWriter twOut = Console.Out;
 		StringWriter sw = new StringWriter();
 		Console.SetOut(sw);
 		try {
-			foreach (string s in aCommands) {
-				Host.Run(s);
-			}
+			a();
 		}
 		finally {
 			Console.SetOut(twOut);
 		}
 		return sw.ToString();
+	}
+
+	public static string Run(params string[] aCommands) {
+		return Printed(() => Array.ForEach(aCommands, s => Host.Run(s)));
 	}
 
 	// Steps frame by frame until the condition holds; false if the time runs out first.
@@ -68,8 +68,20 @@ static class Play {
 		return Get<UIPanelManager>(sObject).CurrentPanel;
 	}
 
+	public static void Send(string sMethod, object oValue) {
+		GameObject.Find("ScoreController").SendMessage(sMethod, oValue);
+	}
+
 	public static Grave Grave(int iGrave) {
 		return Get<Grave>("Grave " + iGrave);
+	}
+
+	public static Grave[] Graves {
+		get { return Engine.All<Grave>().ToArray(); }
+	}
+
+	public static void Hit(Grave g) {
+		Run("hit " + g.name.Substring("Grave ".Length));
 	}
 
 	// The sprite that the grave's zombie shows, or null.
@@ -78,7 +90,21 @@ static class Play {
 		return g.isFree() || ps == null ? null : ps.name;
 	}
 
+	// Risen, alive and not on its way back.
+	public static bool Up(Grave g) {
+		return !g.isFree() && !g.isEntering() && !g.isLeaving() && Host.Shown(g).CurrentAnim != "Dead";
+	}
+
+	public static bool Villain(out Grave g) {
+		g = Graves.FirstOrDefault(x => Up(x) && Shown(x) == "Osama");
+		return g != null;
+	}
+
 	public static int Score {
 		get { return Get<ScoreController>("ScoreController").Score; }
+	}
+
+	public static int Errors {
+		get { return Get<ScoreController>("ScoreController").Errors; }
 	}
 }
