@@ -47,15 +47,10 @@ public static class Host {
 			Show();
 			break;
 		case "play":
-			// As the menu's buttons do: the tapped frame loads the mode, which starts in the next.
-			Application.LoadLevel(CultureInfo.InvariantCulture.TextInfo.ToTitleCase(sArg));
-			Engine.Step(FRAME);
-			Engine.Step(FRAME);
+			Load(CultureInfo.InvariantCulture.TextInfo.ToTitleCase(sArg));
 			break;
 		case "menu":
-			Application.LoadLevel("MainMenu");
-			Engine.Step(FRAME);
-			Engine.Step(FRAME);
+			Load("MainMenu");
 			break;
 		case "start":
 			Send("GraveController", "StartGame");
@@ -109,6 +104,13 @@ public static class Host {
 		return true;
 	}
 
+	// As the menu's buttons do: the tapped frame loads the scene, which starts in the next.
+	static void Load(string sScene) {
+		Application.LoadLevel(sScene);
+		Engine.Step(FRAME);
+		Engine.Step(FRAME);
+	}
+
 	// A button calls its method by name, as EZ GUI's buttons do.
 	static void Send(string sObject, string sMethod) {
 		GameObject go = GameObject.Find(sObject);
@@ -122,16 +124,17 @@ public static class Host {
 	// A disabled button takes no tap; the others change the game's panel as their scene sets.
 	static void Tap(string sButton, string sMethod, string sPanel) {
 		GameObject go = GameObject.Find(sButton);
-		if (go != null && go.GetComponent<UIButton>().controlState == UIButton.CONTROL_STATE.DISABLED) {
-			Console.WriteLine(sButton + " is disabled");
+		if (go == null || go.GetComponent<UIButton>().controlState == UIButton.CONTROL_STATE.DISABLED) {
+			Console.WriteLine(sButton + (go == null ? " is not here" : " is disabled"));
 			return;
 		}
-		Send(sButton, sMethod);
-		if (go != null && sPanel != null) {
-			GameObject.Find("Panel Manager").GetComponent<UIPanelManager>().BringInImmediate(sPanel);
+		go.SendMessage(sMethod);
+		UIPanelManager pm = GameObject.Find("Panel Manager").GetComponent<UIPanelManager>();
+		if (sPanel != null) {
+			pm.BringInImmediate(sPanel);
 		}
-		else if (go != null) {
-			GameObject.Find("Panel Manager").GetComponent<UIPanelManager>().DismissImmediate();
+		else {
+			pm.DismissImmediate();
 		}
 	}
 
