@@ -154,7 +154,6 @@ public static class Host {
 
 	static void Show() {
 		Console.WriteLine("scene " + Application.loadedLevelName + " at " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + " s");
-		int iGrave = 0;
 		foreach (Grave g in Engine.All<Grave>()) {
 			PackedSprite ps = Shown(g);
 			float fHeight = g.Zombie.transform.position.y - g.transform.position.y;

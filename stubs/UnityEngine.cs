@@ -357,11 +357,9 @@ namespace UnityEngine {
 
 	public static class Random {
 		static System.Random s_rand = new System.Random();
-		static int s_iSeed;
 
 		public static int seed {
-			get { return s_iSeed; }
-			set { s_iSeed = value; s_rand = new System.Random(value); }
+			set { s_rand = new System.Random(value); }
 		}
 
 		// The int form never returns max.

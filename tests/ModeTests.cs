@@ -39,23 +39,13 @@ public class ModeTests {
 		Assert.Equal("Game Over Panel", Play.Panel("Panel Manager"));
 	}
 
-	// The sprite of the zombie that the round wants, once it shows.
-	public static string Wanted() {
-		Assert.True(Play.Until(() => Play.Graves.Any(Play.Up), 6));
-		return Play.Graves.Select(Play.Shown).First(s => s != null);
-	}
-
-	public static void Crowd() {
-		Assert.True(Play.Until(() => Play.Graves.All(Play.Up), 8));
-	}
-
 	[Fact]
 	public void WantedShowsItsTargetThenScoresItsCatchInTheCrowd() {
 		Play.Menu();
 		Play.Run("play wanted", "start");
-		string sWanted = Wanted();
+		string sWanted = Play.Wanted();
 		Assert.Equal("WANTED ZOMBIES", Play.Text("MessageText"));
-		Crowd();
+		Play.Crowd();
 		Assert.Equal("GET THEM!", Play.Text("MessageText"));
 		Play.Hit(Play.Graves.First(g => Play.Shown(g) == sWanted));
 		Assert.Equal("GOTCHA!", Play.Text("MessageText"));
@@ -70,14 +60,14 @@ public class ModeTests {
 		Grave gMoved = null;
 		Assert.True(Play.Until(() => (gMoved = Play.Graves.FirstOrDefault(g => g.isLeaving())) != null, 6));
 		Assert.True(Play.Until(() => Play.Text("MessageText") == "YOUR TURN", 6));
-		Crowd();
+		Play.Crowd();
 		Play.Hit(Play.Graves.First(g => g != gMoved));
 		Assert.Equal("WRONG", Play.Text("MessageText"));
 		Assert.Equal(1, Play.Errors);
 
 		Assert.True(Play.Until(() => Play.Text("MessageText") == "WATCH IT AGAIN", 3));
 		Assert.True(Play.Until(() => Play.Text("MessageText") == "YOUR TURN", 12));
-		Crowd();
+		Play.Crowd();
 		Play.Hit(gMoved);
 		Assert.Equal("RIGHT", Play.Text("MessageText"));
 		Assert.Equal(1, Play.Score);
@@ -144,13 +134,13 @@ public class ModeTests {
 		Play.Run("play wanted", "away");
 		Assert.Null(Play.Panel("Panel Manager"));
 		Play.Run("start");
-		Wanted();
+		Play.Wanted();
 		Play.Run("away");
 		Assert.Equal("Pause Panel", Play.Panel("Panel Manager"));
 		Play.Run("wait 5");
 		Assert.Equal("WANTED ZOMBIES", Play.Text("MessageText"));
 		Play.Run("resume");
-		Crowd();
+		Play.Crowd();
 	}
 
 	[Fact]

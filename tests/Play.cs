@@ -100,6 +100,16 @@ static class Play {
 		return g != null;
 	}
 
+	// The sprite of the zombie that the round wants, once it shows.
+	public static string Wanted() {
+		Assert.True(Until(() => Graves.Any(Up), 6));
+		return Graves.Select(Shown).First(s => s != null);
+	}
+
+	public static void Crowd() {
+		Assert.True(Until(() => Graves.All(Up), 8));
+	}
+
 	public static int Score {
 		get { return Get<ScoreController>("ScoreController").Score; }
 	}

@@ -148,15 +148,15 @@ public class RuleTests {
 	public void WantedCountsOneErrorARoundHoweverTheRoundIsLost() {
 		Play.Menu();
 		Play.Run("play wanted", "start");
-		string sWanted = ModeTests.Wanted();
-		ModeTests.Crowd();
+		string sWanted = Play.Wanted();
+		Play.Crowd();
 		Play.Hit(Play.Graves.First(g => Play.Shown(g) != sWanted));
 		Assert.Equal("WRONG ZOMBIE", Play.Text("MessageText"));
 		Assert.True(Play.Until(() => Play.Text("MessageText") == "WANTED ZOMBIES", 8));
 		Assert.Equal(1, Play.Errors);
 
-		ModeTests.Wanted();
-		ModeTests.Crowd();
+		Play.Wanted();
+		Play.Crowd();
 		Assert.True(Play.Until(() => Play.Text("MessageText") == "ESCAPED", 8));
 		Assert.True(Play.Until(() => Play.Text("MessageText") == "WANTED ZOMBIES", 8));
 		Assert.Equal(2, Play.Errors);
