@@ -51,9 +51,13 @@ namespace UnityEngine {
 			Engine.s_listDestroy.Add(o);
 		}
 
+		// The GameObject itself, or the one the component is on.
+		static GameObject Owner(Object o) {
+			return o as GameObject ?? ((Component)o).gameObject;
+		}
+
 		public static void DontDestroyOnLoad(Object o) {
-			GameObject go = o as GameObject ?? ((Component)o).gameObject;
-			go.m_bKept = true;
+			Owner(o).m_bKept = true;
 		}
 
 		/// <summary>
@@ -61,27 +65,25 @@ namespace UnityEngine {
 		/// into the copied hierarchy point at the copies. Returns the copy of what was passed.
 		/// </summary>
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			GameObject goSource = original as GameObject ?? ((Component)original).gameObject;
+			GameObject goSource = Owner(original);
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject goCopy = Engine.Copy(goSource, null, map);
 			goCopy.name = goSource.name + "(Clone)";
 			goCopy.transform.position = position;
 			goCopy.transform.rotation = rotation;
 
-			foreach (Object o in map.Values) {
-				for (Type t = o.GetType(); o is Component && t != typeof(Component); t = t.BaseType) {
+			foreach (Component c in map.Values.OfType<Component>()) {
+				for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-						Object oValue = f.GetValue(o) as Object;
+						Object oValue = f.GetValue(c) as Object;
 						if ((object)oValue != null && map.ContainsKey(oValue)) {
-							f.SetValue(o, map[oValue]);
+							f.SetValue(c, map[oValue]);
 						}
 					}
 				}
 			}
-			foreach (Object o in map.Values) {
-				if (o is MonoBehaviour) {
-					Engine.Awake((MonoBehaviour)o);
-				}
+			foreach (MonoBehaviour mb in map.Values.OfType<MonoBehaviour>()) {
+				Engine.Awake(mb);
 			}
 			return map[original];
 		}
