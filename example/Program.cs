@@ -38,7 +38,10 @@ public static class Host {
 			break;
 		case "wait":
 			float fStart = Time.time;
-			float fSeconds = float.Parse(sArg, CultureInfo.InvariantCulture);
+			float fSeconds;
+			if (!float.TryParse(sArg, NumberStyles.Float, CultureInfo.InvariantCulture, out fSeconds)) {
+				goto default;
+			}
 			while (Time.time - fStart < fSeconds) {
 				Engine.Step(FRAME);
 			}
@@ -47,7 +50,12 @@ public static class Host {
 			Show();
 			break;
 		case "play":
-			Load(CultureInfo.InvariantCulture.TextInfo.ToTitleCase(sArg));
+			if (!new[] { "endless", "timed", "wanted", "memory" }.Contains(sArg)) {
+				goto default;
+			}
+			if (Enabled("Start Button")) {
+				Load(CultureInfo.InvariantCulture.TextInfo.ToTitleCase(sArg));
+			}
 			break;
 		case "menu":
 			Load("MainMenu");
@@ -60,19 +68,21 @@ public static class Host {
 			Send("Grave " + sArg, "KillZombie");
 			break;
 		case "next":
-			Send("GraveController", "TutorialNext");
+			if (Shows("TutorialManager", "Tutorial Panel")) {
+				Send("GraveController", "TutorialNext");
+			}
 			break;
 		case "pause":
-			Tap("Pause Button", "disablePauseButton", "Pause Panel");
+			Tap("Pause Button", "disablePauseButton", null, "Pause Panel");
 			break;
 		case "resume":
-			Tap("Resume Button", "disableResumeButton", null);
+			Tap("Resume Button", "disableResumeButton", "Pause Panel", null);
 			break;
 		case "restart":
-			Tap("Restart Button", "disableRestartButton", null);
+			Tap("Restart Button", "disableRestartButton", "Pause Panel", null);
 			break;
 		case "again":
-			Tap("Play Again Button", "disablePlayAgainButton", null);
+			Tap("Play Again Button", "disablePlayAgainButton", "Game Over Panel", null);
 			break;
 		case "sound":
 			Toggle("Sound Button", "ToggleSound");
@@ -121,14 +131,33 @@ public static class Host {
 		go.SendMessage(sMethod);
 	}
 
-	// A disabled button takes no tap; the others change the game's panel as their scene sets.
-	static void Tap(string sButton, string sMethod, string sPanel) {
+	// A missing or disabled button takes no tap.
+	static bool Enabled(string sButton) {
 		GameObject go = GameObject.Find(sButton);
-		if (go == null || go.GetComponent<UIButton>().controlState == UIButton.CONTROL_STATE.DISABLED) {
-			Console.WriteLine(sButton + (go == null ? " is not here" : " is disabled"));
+		if (go != null && go.GetComponent<UIButton>().controlState != UIButton.CONTROL_STATE.DISABLED) {
+			return true;
+		}
+		Console.WriteLine(sButton + (go == null ? " is not here" : " is disabled"));
+		return false;
+	}
+
+	// A control on a panel takes a tap only while its panel manager shows that panel.
+	static bool Shows(string sManager, string sPanel) {
+		GameObject go = GameObject.Find(sManager);
+		if (go != null && go.GetComponent<UIPanelManager>().CurrentPanel == sPanel) {
+			return true;
+		}
+		Console.WriteLine(sPanel + " is not shown");
+		return false;
+	}
+
+	// A button on the panel sOn (null: on the game's screen) takes a tap while that shows and it
+	// is enabled; it then changes the game's panel as its scene sets.
+	static void Tap(string sButton, string sMethod, string sOn, string sPanel) {
+		if ((sOn != null && !Shows("Panel Manager", sOn)) || !Enabled(sButton)) {
 			return;
 		}
-		go.SendMessage(sMethod);
+		GameObject.Find(sButton).SendMessage(sMethod);
 		UIPanelManager pm = GameObject.Find("Panel Manager").GetComponent<UIPanelManager>();
 		if (sPanel != null) {
 			pm.BringInImmediate(sPanel);
@@ -152,6 +181,11 @@ public static class Host {
 		return g.Zombie.transform.Cast<Transform>().Select(t => t.GetComponent<PackedSprite>()).FirstOrDefault(p => !p.IsHidden());
 	}
 
+	// The grave that a marker stands over: the nearest.
+	static string Over(Component c) {
+		return Engine.All<Grave>().OrderBy(g => (g.transform.position - c.transform.position).magnitude).First().name;
+	}
+
 	static void Show() {
 		Console.WriteLine("scene " + Application.loadedLevelName + " at " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + " s");
 		foreach (Grave g in Engine.All<Grave>()) {
@@ -166,9 +200,30 @@ public static class Host {
 		foreach (UIPanelManager pm in Engine.All<UIPanelManager>()) {
 			Console.WriteLine("panel " + pm.name + ": " + (pm.CurrentPanel ?? "none"));
 		}
+		foreach (Camera cam in Engine.All<Camera>()) {
+			Console.WriteLine("aspect: " + cam.aspect.ToString("F2", CultureInfo.InvariantCulture));
+		}
+		foreach (string sMoving in new[] { "Title", "Crow", "Fog" }) {
+			GameObject go = GameObject.Find(sMoving);
+			if (go != null) {
+				Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:F1}, {2:F1})", sMoving.ToLowerInvariant(), go.transform.position.x, go.transform.position.y));
+			}
+		}
+		foreach (UIBtnChangePanel btn in Engine.All<UIBtnChangePanel>().Where(b => b.name == "Start Button")) {
+			Console.WriteLine("start button: " + (btn.controlState == UIButton.CONTROL_STATE.DISABLED ? "disabled" : "enabled"));
+		}
+		foreach (DestroyAfterAnim pow in Engine.All<DestroyAfterAnim>()) {
+			Console.WriteLine("POW over " + Over(pow));
+		}
+		foreach (ClickError ce in Engine.All<ClickError>()) {
+			Console.WriteLine("error marker over " + Over(ce));
+		}
 		ScoreController sc = Engine.All<ScoreController>().FirstOrDefault();
 		if (sc != null) {
 			Console.WriteLine("lives: " + (sc.ListErrorSprite.Count - sc.Errors) + " of " + sc.ListErrorSprite.Count);
+			if (sc.NewBestScore.localScale.x > 0) {
+				Console.WriteLine("new best score sign at scale " + sc.NewBestScore.localScale.x.ToString("F2", CultureInfo.InvariantCulture));
+			}
 		}
 		GameObject goMusic = GameObject.Find("Music Player");
 		if (goMusic != null) {

@@ -65,7 +65,7 @@ public class MenuTests {
 		Play.Menu();
 		Play.Run("play endless");
 		Assert.Null(Play.Panel("TutorialManager"));
-		Play.Run("menu", "reset", "play endless");
+		Play.Run("menu", "reset", "wait 3.1", "play endless");
 		Assert.Equal("Tutorial Panel", Play.Panel("TutorialManager"));
 		Assert.Equal("Hello and welcome to the Endless Mode!", Play.Text("TutorialText"));
 	}
@@ -83,7 +83,7 @@ public class MenuTests {
 		Assert.Contains("[OpenFeint] dashboard", Play.Run("scores"));
 
 		// Two lives won back unlock an achievement; winning two back again sends nothing.
-		Play.Run("play endless");
+		Play.Run("wait 3", "play endless");
 		string sOut = Play.Printed(() => {
 			for (int i = 0; i < 2; i++) {
 				Play.Send("addError", Vector3.zero);

@@ -81,7 +81,7 @@ public class ModeTests {
 	[InlineData("Memory", 4, "A lot of Zombies! But wait, all you have to do now is watch.")]
 	public void TheFirstPlayOfAModeTeachesItThenShowsItsFirstTarget(string sMode, int iTaps, string sFirstTarget) {
 		Play.Fresh();
-		Play.Run("wait 2.1", "play " + sMode);
+		Play.Run("wait 5.1", "play " + sMode.ToLowerInvariant());
 		Assert.Equal("Hello and welcome to the " + sMode + " Mode!", Play.Text("TutorialText"));
 		Assert.Equal(1, PlayerPrefs.GetInt(sMode + " Tutorial"));
 		Play.Run("wait 1");
@@ -113,7 +113,7 @@ public class ModeTests {
 		Assert.Null(Play.Panel("Panel Manager"));
 		Play.Hit(g);
 		Assert.True(Play.Score > 0);
-		Play.Run("restart");
+		Play.Run("pause", "restart");
 		Assert.Equal(0, Play.Score);
 		Assert.True(Play.Graves.All(x => x.isFree()));
 
@@ -126,6 +126,19 @@ public class ModeTests {
 		Assert.Equal(0, Play.Errors);
 		Assert.Equal("GET BIN LADEN!", Play.Text("MessageText"));
 		Assert.True(Play.Until(() => Play.Villain(out g), 5));
+	}
+
+	[Fact]
+	public void ATapReachesOnlyWhatTheScreenShowsAndATypingSlipIsUnknown() {
+		Play.Fresh();
+		Assert.Contains("Start Button is disabled", Play.Run("wait 3", "play endless"));
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Play.Run("wait 2.1", "play endless", "wait 1", "next", "next", "next");
+		Assert.Null(Play.Panel("TutorialManager"));
+		string sTutorial = Play.Text("TutorialText");
+		Assert.Equal("Tutorial Panel is not shown\nPause Panel is not shown\nPause Panel is not shown\nGame Over Panel is not shown\nunknown command: play foo\nunknown command: wait\n",
+			Play.Run("next", "resume", "restart", "again", "play foo", "wait"));
+		Assert.Equal(sTutorial, Play.Text("TutorialText"));
 	}
 
 	[Fact]

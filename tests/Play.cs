@@ -17,13 +17,13 @@ static class Play {
 		Host.Boot();
 	}
 
-	// The menu, with every mode's tutorial seen already.
+	// The menu once its Start Button takes a tap, with every mode's tutorial seen already.
 	public static void Menu() {
 		Fresh();
 		foreach (string sMode in new[] { "Endless", "Timed", "Wanted", "Memory" }) {
 			PlayerPrefs.SetInt(sMode + " Tutorial", 1);
 		}
-		Run("wait 2.1");
+		Run("wait 5.1");
 	}
 
 	// What the game printed while the action ran.

@@ -18,7 +18,7 @@ public class RuleTests {
 		Play.Run("play endless", "start");
 		Assert.Equal(55, Kill(Utils.eZOMBIE_TYPE.OSAMA, 0.5f));
 		Assert.Equal(10, Kill(Utils.eZOMBIE_TYPE.OSAMA, 2f));
-		Play.Run("menu", "play timed", "start");
+		Play.Run("menu", "wait 3.1", "play timed", "start");
 		Assert.Equal(165, Kill(Utils.eZOMBIE_TYPE.BONUS, 0.5f));
 		Assert.Equal(30, Kill(Utils.eZOMBIE_TYPE.BONUS, 2f));
 	}
@@ -205,7 +205,7 @@ public class RuleTests {
 	[Fact]
 	public void ATutorialTapWithinTheLockTimeDoesNothing() {
 		Play.Fresh();
-		Play.Run("wait 2.1", "play endless", "wait 0.9", "next");
+		Play.Run("wait 5.1", "play endless", "wait 0.9", "next");
 		Assert.Equal("Hello and welcome to the Endless Mode!", Play.Text("TutorialText"));
 		Play.Run("wait 0.1", "next");
 		Assert.Equal("In this game mode you have to hunt down Bin Laden Zombie and other Villains.", Play.Text("TutorialText"));
