@@ -73,7 +73,9 @@ public static class Host {
 			}
 			break;
 		case "pause":
-			Tap("Pause Button", "disablePauseButton", null, "Pause Panel");
+			if (!Covered("Panel Manager") && !Covered("TutorialManager")) {
+				Tap("Pause Button", "disablePauseButton", null, "Pause Panel");
+			}
 			break;
 		case "resume":
 			Tap("Resume Button", "disableResumeButton", "Pause Panel", null);
@@ -100,6 +102,9 @@ public static class Host {
 			Send("OpenFeint", "LaunchDashboard");
 			break;
 		case "banner":
+			if (sArg != "on" && sArg != "off") {
+				goto default;
+			}
 			Send("Ads", sArg == "off" ? "destroyBanner" : "createBanner");
 			break;
 		case "away":
@@ -149,6 +154,16 @@ public static class Host {
 		}
 		Console.WriteLine(sPanel + " is not shown");
 		return false;
+	}
+
+	// A panel that its manager shows covers the game's screen.
+	static bool Covered(string sManager) {
+		GameObject go = GameObject.Find(sManager);
+		string sPanel = go == null ? null : go.GetComponent<UIPanelManager>().CurrentPanel;
+		if (sPanel != null) {
+			Console.WriteLine(sPanel + " is shown");
+		}
+		return sPanel != null;
 	}
 
 	// A button on the panel sOn (null: on the game's screen) takes a tap while that shows and it

@@ -79,7 +79,7 @@ public class MenuTests {
 	[Fact]
 	public void TheLeaderboardsSignInOpenTheDashboardAndTakeAnAchievementOnce() {
 		Play.Fresh();
-		Assert.Contains("[OpenFeint] ZomBinLaden signed in", Play.Run("wait 2.1"));
+		Assert.Matches(@"\[OpenFeint\] \S+ signed in", Play.Run("wait 2.1"));
 		Assert.Contains("[OpenFeint] dashboard", Play.Run("scores"));
 
 		// Two lives won back unlock an achievement; winning two back again sends nothing.

@@ -104,7 +104,7 @@ public class ModeTests {
 		Assert.True(Play.Until(() => Play.Villain(out g), 5));
 		Play.Run("pause");
 		Assert.Equal("Pause Panel", Play.Panel("Panel Manager"));
-		Assert.Contains("Pause Button is disabled", Play.Run("pause"));
+		Assert.Equal("Pause Panel is shown\n", Play.Run("pause"));
 		Vector3 v3Paused = g.Zombie.transform.position;
 		Play.Run("wait 3");
 		Assert.Equal(v3Paused, g.Zombie.transform.position);
@@ -133,11 +133,12 @@ public class ModeTests {
 		Play.Fresh();
 		Assert.Contains("Start Button is disabled", Play.Run("wait 3", "play endless"));
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-		Play.Run("wait 2.1", "play endless", "wait 1", "next", "next", "next");
+		Assert.Equal("Tutorial Panel is shown\n", Play.Run("wait 2.1", "play endless", "wait 1", "pause"));
+		Play.Run("next", "next", "next");
 		Assert.Null(Play.Panel("TutorialManager"));
 		string sTutorial = Play.Text("TutorialText");
-		Assert.Equal("Tutorial Panel is not shown\nPause Panel is not shown\nPause Panel is not shown\nGame Over Panel is not shown\nunknown command: play foo\nunknown command: wait\n",
-			Play.Run("next", "resume", "restart", "again", "play foo", "wait"));
+		Assert.Equal("Tutorial Panel is not shown\nPause Panel is not shown\nPause Panel is not shown\nGame Over Panel is not shown\nunknown command: play foo\nunknown command: wait\nunknown command: banner foo\n",
+			Play.Run("next", "resume", "restart", "again", "play foo", "wait", "banner foo"));
 		Assert.Equal(sTutorial, Play.Text("TutorialText"));
 	}
 
