@@ -18,13 +18,13 @@ public class Crow : MonoBehaviour {
 	}
 	
 	public void Update () {
-		// The tween stops while the crow is left of x = -20. Outside that zone, a set pause flag
-		// resumes it on the next frame.
+		// The tween stops while the crow is left of x = -20 and resumes once it is outside that
+		// zone again.
 		if (transform.position.x < -20 && !m_bPaused) {
 			m_bPaused = true;
 			iTween.Pause(gameObject);
 		}
-		else if (m_bPaused) {
+		else if (m_bPaused && transform.position.x >= -20) {
 			m_bPaused = false;
 			iTween.Resume(gameObject);
 		}

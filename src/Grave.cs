@@ -439,18 +439,20 @@ public class Grave : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Storing the last state lets Resume return to it; pausing twice stores PAUSED and Resume then
-	/// stays paused.
+	/// Storing the last state lets Resume return to it; a second pause keeps the stored state, and
+	/// a resume while not paused changes nothing.
 	/// </summary>
 	public void Pause(){
 		iTween.Pause(Zombie.gameObject);
-		m_eLastState = m_eCurrentState;
+		if(m_eCurrentState != eGRAVE_STATE.PAUSED)
+			m_eLastState = m_eCurrentState;
 		m_eCurrentState = eGRAVE_STATE.PAUSED;
 	}
 	
 	public void Resume(){
 		iTween.Resume(Zombie.gameObject);
-		m_eCurrentState = m_eLastState;
+		if(m_eCurrentState == eGRAVE_STATE.PAUSED)
+			m_eCurrentState = m_eLastState;
 	}
 	
 	public void GameOver(){

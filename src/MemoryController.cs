@@ -551,9 +551,9 @@ public class MemoryController : MonoBehaviour {
 	}
 
 	public void Pause(){
-		// Resume restores this saved state, so a second Pause before Resume would save PAUSED and
-		// leave the mode stuck.
-		m_eLastState = m_eCurrentState;
+		// Resume restores this saved state, so a second Pause before Resume keeps it.
+		if(m_eCurrentState != eSTATE.PAUSED)
+			m_eLastState = m_eCurrentState;
 		m_eCurrentState = eSTATE.PAUSED;
 
 		foreach(Grave g in m_listGraves){
@@ -581,7 +581,8 @@ public class MemoryController : MonoBehaviour {
 	}
 
 	public void Resume(){
-		m_eCurrentState = m_eLastState;
+		if(m_eCurrentState == eSTATE.PAUSED)
+			m_eCurrentState = m_eLastState;
 
 		foreach(Grave g in m_listGraves){
 			g.Resume();

@@ -156,7 +156,7 @@ public class TimedController : MonoBehaviour
 			m_fGameStartTime += Time.deltaTime;
 			m_fLevelStartTime += Time.deltaTime;
 			m_fOsamaSpawnTime += Time.deltaTime;
-			m_fEasySpawnTime = Time.time;
+			m_fEasySpawnTime += Time.deltaTime;
 			m_fSpecialSpawnTime += Time.deltaTime;
 			m_fBonusSpawnTime += Time.deltaTime;
 			

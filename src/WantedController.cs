@@ -488,7 +488,7 @@ public class WantedController : MonoBehaviour
                 gCurGrave.Immortal = true;
             }
         };
-        bool bCorrect = true;
+        bool bCorrect = bIsCorrect;
         foreach (WantedZombie wzZombie in m_listWantedZombies)
         {
             if (wzZombie.isAlive)
@@ -627,7 +627,8 @@ public class WantedController : MonoBehaviour
 
     public void Pause()
     {
-        m_eLastState = m_eCurrentState;
+        if (m_eCurrentState != eSTATE.PAUSED)
+            m_eLastState = m_eCurrentState;
         m_eCurrentState = eSTATE.PAUSED;
         foreach (Grave gGrave in m_listGraves)
         {
@@ -661,7 +662,8 @@ public class WantedController : MonoBehaviour
 
     public void Resume()
     {
-        m_eCurrentState = m_eLastState;
+        if (m_eCurrentState == eSTATE.PAUSED)
+            m_eCurrentState = m_eLastState;
         foreach (Grave gGrave in m_listGraves)
         {
             gGrave.Resume();

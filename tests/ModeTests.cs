@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -92,8 +93,21 @@ public class ModeTests {
 		Assert.Null(Play.Panel("TutorialManager"));
 
 		Play.Run("start");
+		// A pause just before the panel pauses the round twice; its two resumes, the second once the
+		// round has moved on, leave it running.
+		Assert.True(Play.Until(() => Play.Graves.Any(g => g.isEntering()), 10));
+		Play.Run("pause");
 		Assert.True(Play.Until(() => Play.Panel("TutorialManager") != null, 10));
 		Assert.Equal(sFirstTarget, Play.Text("TutorialText"));
+		Play.Run("resume", "wait 4");
+		Assert.True(Play.Until(() => Play.Run("next") == string.Empty && Play.Panel("TutorialManager") == null, 10));
+		Assert.DoesNotContain(": paused", Play.Run("show"));
+		HashSet<Grave> setFreed = new HashSet<Grave>();
+		Assert.True(Play.Until(() => {
+			Play.Run("next");
+			setFreed.UnionWith(Play.Graves.Where(g => g.isFree()));
+			return Play.Graves.Any(g => g.isEntering() && setFreed.Contains(g));
+		}, 20));
 	}
 
 	[Fact]
