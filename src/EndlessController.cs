@@ -419,12 +419,12 @@ public class EndlessController : MonoBehaviour {
 			break;
 			
 			default:
-				Vector3 loseScoreArgs = kzArgs.Grave.PointsPosition.position;
-				loseScoreArgs.y -= 1;
+				Vector3 v3ErrorPosition = kzArgs.Grave.PointsPosition.position;
+				v3ErrorPosition.y -= 1;
 				
 				CheckErrorTime();
 				
-				GameObject.Find("ScoreController").SendMessage("addError", loseScoreArgs);
+				GameObject.Find("ScoreController").SendMessage("addError", v3ErrorPosition);
 				
 				// The wrong-zombie tutorial only appears once, and only within the first seven
 				// villain kills.
@@ -595,10 +595,10 @@ public class EndlessController : MonoBehaviour {
 		// The start time stored here is turned into the elapsed play time, which includes paused
 		// time because the start was pushed forward during pauses.
 		m_fTimePlayed = Time.time - m_fTimePlayed;
-		int fMinutes = (int)m_fTimePlayed/60;
-		int fSeconds = (int)m_fTimePlayed%60;
+		int iMinutes = (int)m_fTimePlayed/60;
+		int iSeconds = (int)m_fTimePlayed%60;
 		
-		TimePlayedValueText.Text = fMinutes + "'" + fSeconds + "\"";
+		TimePlayedValueText.Text = iMinutes + "'" + iSeconds + "\"";
 		BonusZombiesValueText.Text = m_iBonusKillCount + System.String.Empty;
 		OsamasValueText.Text = m_iOsamaKillCount + System.String.Empty;
 		

@@ -59,9 +59,9 @@ public class MemoryController : MonoBehaviour {
 		m_listGraves = new List<Grave>();
 
 		foreach(Transform t in ListSpawns.transform){
-			Grave gTemp = (Grave)t.GetComponent("Grave");
-			gTemp.FastKill = true;
-			m_listGraves.Add(gTemp);
+			Grave gGrave = (Grave)t.GetComponent("Grave");
+			gGrave.FastKill = true;
+			m_listGraves.Add(gGrave);
 		}
 
 		m_eCurrentState = eSTATE.WAITING;
@@ -211,14 +211,14 @@ public class MemoryController : MonoBehaviour {
 
 	//Prepare a random list of zombies on the first level
 	public void RestartRound(){
-		// Picks one distinct zombie ID per grave by retrying on clashes; isNew actually marks a
-		// duplicate. This loops forever if there are fewer zombie types than graves.
+		// Picks one distinct zombie ID per grave by retrying while bRepeated marks a clash. This
+		// loops forever if there are fewer zombie types than graves.
 		m_listZombieIDs.Clear();
 		for(int i = 0; i < m_listGraves.Count; i++){
-			bool isNew;
+			bool bRepeated;
 
 			do{
-				isNew = false;
+				bRepeated = false;
 
 				// Zombie IDs range over the first grave's NumberOfZombies, so every grave is taken
 				// to offer the same count.
@@ -226,14 +226,14 @@ public class MemoryController : MonoBehaviour {
 
 				for(int j = 0; j < i; j++){
 					if(iId == m_listZombieIDs[j])
-						isNew = true;
+						bRepeated = true;
 				}
 
-				if(!isNew){
+				if(!bRepeated){
 					m_listZombieIDs.Add(iId);
 				}
 
-			}while(isNew);
+			}while(bRepeated);
 		}
 
 		m_listGraveSequence.Clear();

@@ -130,8 +130,8 @@ public class ScoreController : MonoBehaviour {
 		}
 
 		ScoreSprite.Text = string.Empty + m_iScore;
-		GameObject iFloatPoint = (GameObject) Instantiate(PointsPrefab, saScore.Position, Quaternion.identity);
-		iFloatPoint.SendMessage("setScore", saScore.Score);
+		GameObject goFloatPoint = (GameObject) Instantiate(PointsPrefab, saScore.Position, Quaternion.identity);
+		goFloatPoint.SendMessage("setScore", saScore.Score);
 
 		if(m_iScore > m_iBestScore && m_bNewHighScore == false){
 			GameObject.Find("Sound Effects").audio.PlayOneShot(BestScoreSound);
@@ -151,8 +151,8 @@ public class ScoreController : MonoBehaviour {
 		}
 
 		ScoreSprite.Text = string.Empty + m_iScore;
-		GameObject iFloatPoint = (GameObject) Instantiate(PointsPrefab, saScore.Position, Quaternion.identity);
-		iFloatPoint.SendMessage("setScore", -saScore.Score);
+		GameObject goFloatPoint = (GameObject) Instantiate(PointsPrefab, saScore.Position, Quaternion.identity);
+		goFloatPoint.SendMessage("setScore", -saScore.Score);
 
 		// Dropping back under the stored best clears the flag, so the best score sound can play
 		// again on the next climb.

@@ -173,8 +173,8 @@ public class TimedController : MonoBehaviour
 				ChangeLevel();
 			}
 			
-			// No zombie on the field, spawn
-			if (AllGravesFree())
+			// A grave is free, spawn
+			if (AnyGraveFree())
 			{
 				int iIndex;
 				
@@ -214,7 +214,7 @@ public class TimedController : MonoBehaviour
 				}
 				// At this point, only one Zombie spawn per frame
 				// to ensure no two zombies will spawn in the same Grave
-				if (!AllGravesFree())
+				if (!AnyGraveFree())
 					break;
 				// If there's a V. I. Zombie to spawn, spawn it
 				if ((m_iEasyCount < m_listTimeEasy.Count) && 
@@ -238,7 +238,7 @@ public class TimedController : MonoBehaviour
 				}
 				// At this point, only one Zombie spawn per frame
 				// to ensure no two zombies will spawn in the same Grave
-				if (!AllGravesFree())
+				if (!AnyGraveFree())
 					break;
 				// If there's a I. C. Zombie to spawn, spawn it
 				if ((m_iSpecialCount < m_listTimeSpecial.Count) && 
@@ -262,7 +262,7 @@ public class TimedController : MonoBehaviour
 				}
 				// At this point, only one Zombie spawn per frame
 				// to ensure no two zombies will spawn in the same Grave
-				if (!AllGravesFree())
+				if (!AnyGraveFree())
 					break;
 				// If there's a Bonus Zombie to spawn, spawn it
 				if ((m_iBonusCount < m_listTimeBonus.Count) &&
@@ -295,11 +295,10 @@ public class TimedController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Returns true as soon as any one grave is free, not only when every grave is. The do-while
-	/// grave searches below depend on this, because they can only end if at least one grave is
-	/// free.
+	/// Returns true as soon as any one grave is free. The do-while grave searches below depend on
+	/// this, because they can only end if at least one grave is free.
 	/// </summary>
-	private bool AllGravesFree()
+	private bool AnyGraveFree()
 	{
 		// This one is obvious
 		bool bFree = false;
@@ -626,17 +625,17 @@ public class TimedController : MonoBehaviour
 		OthersCount.Text = m_iOthersKilled + "/" + (EasyZombies + SpecialZombies) + " :";
 		
 		OsamasScore.Text = m_iOsamasScore + "";
-		string sSignal = string.Empty;
-		string sSignal_ = string.Empty;
+		string sMinusSign = string.Empty;
+		string sPlusSign = string.Empty;
 		// The minus and plus signs only appear when some Osama score was made. Otherwise both
 		// lines show bare numbers.
 		if (m_iOsamasScore != 0)
 		{
-			sSignal = "-";
-			sSignal_ = "+";
+			sMinusSign = "-";
+			sPlusSign = "+";
 		}
-		BonusScore.Text = sSignal_ + m_iBonusScore;
-		OthersScore.Text = sSignal + m_iOthersScore;
+		BonusScore.Text = sPlusSign + m_iBonusScore;
+		OthersScore.Text = sMinusSign + m_iOthersScore;
 		// Floored at 0: 100 + 0 - 400 shows 0, while 500 + 300 - 400 shows 400.
 		TotalScore.Text = Mathf.Max(0, m_iOsamasScore + m_iBonusScore - m_iOthersScore) + "";
 		

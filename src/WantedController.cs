@@ -56,9 +56,9 @@ public class WantedController : MonoBehaviour
 
         m_listGraves = new List<Grave>();
         // The child order under ListSpawns fixes each grave's index.
-        foreach (Transform type in ListSpawns.transform)
+        foreach (Transform tChild in ListSpawns.transform)
         {
-            m_listGraves.Add((Grave)type.GetComponent("Grave"));
+            m_listGraves.Add((Grave)tChild.GetComponent("Grave"));
         }
 
         m_eCurrentState = eSTATE.WAITING;
@@ -187,7 +187,7 @@ public class WantedController : MonoBehaviour
         m_listZombieIDs.Clear();
         for (int i = 0; i < m_listGraves.Count; i++)
         {
-            bool bDifferent = false;
+            bool bRepeated = false;
             // Each grave gets a zombie ID that no other grave has this round, drawn again on a
             // clash. This needs grave 0's NumberOfZombies to be at least the number of graves, or
             // the retry never ends.
@@ -196,10 +196,10 @@ public class WantedController : MonoBehaviour
             {
                 if (iZombieForThisGrave == m_listZombieIDs[j])
                 {
-                    bDifferent = true;
+                    bRepeated = true;
                 }
             }
-            if (bDifferent) { i--; }
+            if (bRepeated) { i--; }
             else { m_listZombieIDs.Add(iZombieForThisGrave); }
         }
         m_listWantedZombies.Clear();
@@ -207,11 +207,11 @@ public class WantedController : MonoBehaviour
         // number of graves.
         while (m_listWantedZombies.Count < m_iNumberOfWantedZombies)
         {
-            int iWantedZombieID = Random.Range(0, m_listZombieIDs.Count);
+            int iWantedGraveID = Random.Range(0, m_listZombieIDs.Count);
             bool bIsWantedDifferent = true;
             foreach (WantedZombie wzZombie in m_listWantedZombies)
             {
-                if (iWantedZombieID == wzZombie.GraveID)
+                if (iWantedGraveID == wzZombie.GraveID)
                 {
                     bIsWantedDifferent = false;
                 }
@@ -219,7 +219,7 @@ public class WantedController : MonoBehaviour
             if (bIsWantedDifferent)
             {
                 WantedZombie wzZombie = new WantedZombie();
-                wzZombie.GraveID = iWantedZombieID;
+                wzZombie.GraveID = iWantedGraveID;
                 wzZombie.isAlive = true;
                 // The wanted zombie's grave is the one ShowAllZombies later fills with the same
                 // ID. ZombieKilled and GraveFree match hits and escapes through this grave.
@@ -733,7 +733,7 @@ public class WantedController : MonoBehaviour
 /// </summary>
 public class WantedZombie
 {
-    private int m_iZombieID;
+    private int m_iGraveID;
     private Grave m_gGrave;
     private bool m_bAlive;
 
@@ -751,7 +751,7 @@ public class WantedZombie
 
     public int GraveID
     {
-        get { return m_iZombieID; }
-        set { m_iZombieID = value; }
+        get { return m_iGraveID; }
+        set { m_iGraveID = value; }
     }
 }
