@@ -357,7 +357,7 @@ public class TimedController : MonoBehaviour
 		PlayerPrefs.SetInt("Zombies Killed", iKilled);
 		// Progress is sent at 2500, 5000, 7500 and 10000 kills, as 25, 50, 75 and 100.
 		if (iKilled < 10001 && iKilled % 2500 == 0)
-			OpenFeintController.UpdateAchievement(1227822, (int)(iKilled / 100), true);
+			OpenFeintController.UpdateAchievement(1227822, iKilled / 100, true);
 	}
 	
 	public void StartGame()
@@ -478,8 +478,8 @@ public class TimedController : MonoBehaviour
 			GameObject.Find("Sound Effects").audio.PlayOneShot(ErroSound);
 			// Every wrong hit costs 200, and m_iOthersScore keeps the same 200 for the final
 			// tally.
-			ScoreArgs _sArgs = new ScoreArgs(200, kzArgs.Grave.PointsPosition.position);
-			GameObject.Find("ScoreController").SendMessage("subScore", _sArgs);
+			sArgs = new ScoreArgs(200, kzArgs.Grave.PointsPosition.position);
+			GameObject.Find("ScoreController").SendMessage("subScore", sArgs);
 			m_bNoMistakes = false;
 			
 			// Add them to the count and score

@@ -399,16 +399,14 @@ public class WantedController : MonoBehaviour
                                 {
                                     Invoke("ZombieEscaped", 0.1f);
                                 }
-                                GameObject sScoreController = GameObject.Find("ScoreController");
-                                sScoreController.SendMessage("addError", gGrave.ErrorPosition.position);
+                                GameObject.Find("ScoreController").SendMessage("addError", gGrave.ErrorPosition.position);
                                 MessageText.Text = "ESCAPED";
                                 MessageManager.BringIn("Message Panel", UIPanelManager.MENU_DIRECTION.Forwards);
                                 m_bRoundError = true;
                             }
                             else
                             {
-                                GameObject sScoreController = GameObject.Find("ScoreController");
-                                sScoreController.SendMessage("showError", gGrave.ErrorPosition.position);
+                                GameObject.Find("ScoreController").SendMessage("showError", gGrave.ErrorPosition.position);
                             }
 
                         }
@@ -452,8 +450,7 @@ public class WantedController : MonoBehaviour
                 // Points fall by 45 per second since the zombie appeared and never drop below 10.
                 // A hit after 1 s scores 55, and any hit after 2 s scores 10.
                 ScoreArgs sArgs = new ScoreArgs(100 - Mathf.Min((int)((Time.time - kzArgs.WaitTime) * 45.0f), 90), kzArgs.Grave.PointsPosition.position);
-                GameObject sScoreController = GameObject.Find("ScoreController");
-                sScoreController.SendMessage("addScore", sArgs);
+                GameObject.Find("ScoreController").SendMessage("addScore", sArgs);
 
                 m_iWantedZombieRoundCount++;
                 m_iZombieScoreSum += sArgs.Score;
@@ -466,8 +463,7 @@ public class WantedController : MonoBehaviour
         if (!bIsCorrect)
         {
             m_iInnocentKilled++;
-            GameObject sScoreController = GameObject.Find("ScoreController");
-            sScoreController.SendMessage("addError", kzArgs.Grave.ErrorPosition.position);
+            GameObject.Find("ScoreController").SendMessage("addError", kzArgs.Grave.ErrorPosition.position);
             if (!m_bDoneWantedTutorial && m_iTutorialIndex == 9)
             {
                 Invoke("WrongZombie", 0.1f);
@@ -487,7 +483,7 @@ public class WantedController : MonoBehaviour
             {
                 gCurGrave.Immortal = true;
             }
-        };
+        }
         bool bCorrect = bIsCorrect;
         foreach (WantedZombie wzZombie in m_listWantedZombies)
         {
@@ -702,8 +698,7 @@ public class WantedController : MonoBehaviour
         m_iNumberOfWantedZombies = 1;
         m_fStateChangeTime = Time.time;
 
-        GameObject sScoreController = GameObject.Find("ScoreController");
-        sScoreController.SendMessage("Restart");
+        GameObject.Find("ScoreController").SendMessage("Restart");
         foreach (Grave gGrave in m_listGraves)
         {
             gGrave.Restart();
