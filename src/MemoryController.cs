@@ -243,8 +243,8 @@ public class MemoryController : MonoBehaviour {
 	//Start the graves, randomly popping up the selected zombie
 	private void StartShowSequence(){
 		for(int i = 0; i < m_listGraves.Count; i++){
-			// The last argument true starts graves in showing mode and false in playing mode,
-			// matching the calls below and in GraveFree.
+			// The last argument makes the zombie immortal: true while the sequence shows, false in
+			// play, as below and in GraveFree.
 			m_listGraves[i].StartGrave(m_listZombieIDs[i], -1, true);
 		}
 
